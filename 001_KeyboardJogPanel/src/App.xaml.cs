@@ -1,0 +1,7 @@
+using CentroidAPI;
+using System.Windows;
+
+namespace KeyboardJogPanel {
+    public partial class App : Application {
+    }
+}
