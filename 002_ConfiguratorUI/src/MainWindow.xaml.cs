@@ -929,14 +929,14 @@ namespace ConfiguratorUI
                     int buildNumber = int.Parse(os["BuildNumber"].ToString());
                     string name = "";
 
-                    // Builds of 22000 and above are reported as Windows 11. Builds from 10241 to
-                    // 21999 are reported as Windows 10. Anything else, including 10240 itself,
+                    // Builds of 22000 and above are reported as Windows 11. Builds from 10240, the
+                    // first Windows 10 build, to 21999 are reported as Windows 10. Anything else
                     // marks the version as invalid and leaves the name empty.
                     if (buildNumber >= 22000)
                     {
                         name = "Windows 11";
                     }
-                    else if (buildNumber > 10240 && buildNumber < 22000)
+                    else if (buildNumber >= 10240 && buildNumber < 22000)
                     {
                         name = "Windows 10";
                     }
@@ -1503,7 +1503,7 @@ namespace ConfiguratorUI
             bool isAdapterSelected = false;
 
             // The row passes without any prompt if an Ethernet interface already holds the IPv4
-            // address 10.168.41.1.
+            // address 10.168.41.1. wasIPSet records the pass for the Run All redraw.
             foreach (var networkInterface in networkInterfaces)
             {
                 if (isAdapterSelected)
@@ -1522,6 +1522,7 @@ namespace ConfiguratorUI
                             && ipAddress.Address.ToString() == "10.168.41.1")
                         {
                             isAdapterSelected = true;
+                            wasIPSet = true;
                             Dispatcher.Invoke(() =>
                             {
                                 SpecsCheck6.Visibility = Visibility.Visible;
@@ -2780,10 +2781,9 @@ namespace ConfiguratorUI
                                                 SpecsRedX1.Visibility = Visibility.Visible;
                                             }
                                             SpecsBox2.Visibility = Visibility.Visible;
-                                            // The redraw here uses stricter limits (above 140 read
-                                            // and above 355 write) than SetSpecs applied. A
-                                            // previously passing drive can be shown with a red X.
-                                            if (readSpeedMBps > 140 && writeSpeedMBps > 355)
+                                            // The redraw uses the limits that SetSpecs applied:
+                                            // at least 140 read and at least 250 write.
+                                            if (readSpeedMBps >= 140 && writeSpeedMBps >= 250)
                                             {
                                                 SpecsCheck2.Visibility = Visibility.Visible;
                                             }
@@ -2828,9 +2828,8 @@ namespace ConfiguratorUI
                                                 SpecsRedX6.Visibility = Visibility.Visible;
                                             }
                                             SpecsBox7.Visibility = Visibility.Visible;
-                                            // Exactly 4 GB shows a red X here, even though
-                                            // SetSpecs passed it.
-                                            if (totalMemoryGB > 4)
+                                            // 4 GB or more passes, as in SetSpecs.
+                                            if (totalMemoryGB >= 4)
                                             {
                                                 SpecsCheck7.Visibility = Visibility.Visible;
                                             }
