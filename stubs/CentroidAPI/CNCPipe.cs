@@ -24,7 +24,7 @@ namespace CentroidAPI {
         }
 
         public class Parameter {
-            public const string ParameterFile = "machine_parameters.txt";
+            private const string ParameterFile = "machine_parameters.txt";
 
             /// <summary>
             /// A number that is not in the file reads as 0.
