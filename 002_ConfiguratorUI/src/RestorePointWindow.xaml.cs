@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Management;
 using System.Windows;
 
@@ -7,7 +8,7 @@ namespace ConfiguratorUI
     /// <summary>
     /// Shown before every Windows configuration. The answer lands in the owner's
     /// restorePointCreated, which the configuration waits on. Owner is set after construction, so
-    /// it is read in the click handlers.
+    /// it is read when the dialog closes.
     /// </summary>
     public partial class RestorePointWindow : Window
     {
@@ -41,14 +42,21 @@ namespace ConfiguratorUI
             {
             }
 
-            ((MainWindow)Owner).restorePointCreated = created;
             this.DialogResult = created;
         }
 
         private void DenyButton_Click(object sender, RoutedEventArgs e)
         {
-            ((MainWindow)Owner).restorePointCreated = false;
             this.DialogResult = false;
+        }
+
+        /// <summary>
+        /// However the dialog closes, the owner learns whether a restore point was created;
+        /// closing it without an answer counts as No.
+        /// </summary>
+        private void Window_Closing(object sender, CancelEventArgs e)
+        {
+            ((MainWindow)Owner).restorePointCreated = this.DialogResult == true;
         }
     }
 }
