@@ -295,9 +295,11 @@ namespace KeyboardJogPanel {
                 // A missing or unreadable SVG leaves the button without an image, but it still
                 // shows its label and LED.
                 try {
-                    image = new Image {
-                        Source = SvgReader.Load(new StreamReader(xmlFilePath).BaseStream),
-                    };
+                    using (StreamReader reader = new StreamReader(xmlFilePath)) {
+                        image = new Image {
+                            Source = SvgReader.Load(reader.BaseStream),
+                        };
+                    }
 
                     button.HasImage = true;
                 }

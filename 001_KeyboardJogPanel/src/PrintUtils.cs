@@ -18,6 +18,10 @@ namespace KeyboardJogPanel {
                 Image image = new Image {
                     Source = ConvertToBitmapSource(MainWindow.mainWindow.ButtonGrid),
                 };
+                // A new element has no size until it is laid out, so it is fitted to the page.
+                Size pageSize = new Size(dialog.PrintableAreaWidth, dialog.PrintableAreaHeight);
+                image.Measure(pageSize);
+                image.Arrange(new Rect(pageSize));
 
                 dialog.PrintVisual(image, "Keyboard Jogging Legend");
             }
