@@ -21,8 +21,10 @@ namespace ConfiguratorUI
             InitializeComponent();
             // The manifest name is the default namespace plus folder path; renaming the folder or
             // namespace makes this stream null and the load fail.
-            Stream svgg = Assembly.GetExecutingAssembly().GetManifestResourceStream("ConfiguratorUI.attachments.warning.svg");
-            warningSymbol.Source = Svg2Xaml.SvgReader.Load(svgg);
+            using (Stream svgg = Assembly.GetExecutingAssembly().GetManifestResourceStream("ConfiguratorUI.attachments.warning.svg"))
+            {
+                warningSymbol.Source = Svg2Xaml.SvgReader.Load(svgg);
+            }
             mainWin = owner;
             // Each new instance overwrites this static field, so it always points at the most
             // recently constructed dialog.

@@ -136,7 +136,7 @@ namespace ConfiguratorUI
 
         {
             InitializeComponent();
-            buttonClickedTaskCompletionSource = new TaskCompletionSource<bool>();
+            buttonClickedTaskCompletionSource = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
 
             AdapterListView.ItemsSource = Adapters;
             DataContext = this;
@@ -730,7 +730,7 @@ namespace ConfiguratorUI
                         {
                             try
                             {
-                                newX = Convert.ToDouble(temp[j].Substring(1));
+                                newX = Convert.ToDouble(temp[j].Substring(1), CultureInfo.InvariantCulture);
                             }
                             catch { }
                         }
@@ -739,7 +739,7 @@ namespace ConfiguratorUI
                         {
                             try
                             {
-                                newY = Convert.ToDouble(temp[j].Substring(1));
+                                newY = Convert.ToDouble(temp[j].Substring(1), CultureInfo.InvariantCulture);
                             }
                             catch { }
                         }
@@ -749,7 +749,7 @@ namespace ConfiguratorUI
 
                             try
                             {
-                                newZ = Convert.ToDouble(temp[j].Substring(1));
+                                newZ = Convert.ToDouble(temp[j].Substring(1), CultureInfo.InvariantCulture);
                             }
                             catch { }
                         }
@@ -766,21 +766,21 @@ namespace ConfiguratorUI
             //Write the accumulated Poinnts, along with other necessary data, into input.txt
             List<string> lines = new List<string>
             {
-                "JERK " + Jerk.ToString(),
-                "amax " + amax.ToString(),
-                "vmax " + vmax.ToString(),
-                "NBpts " + NBpts.ToString(),
-                "step " + step.ToString(),
-                "limit " + limit.ToString()
+                "JERK " + Jerk.ToString(CultureInfo.InvariantCulture),
+                "amax " + amax.ToString(CultureInfo.InvariantCulture),
+                "vmax " + vmax.ToString(CultureInfo.InvariantCulture),
+                "NBpts " + NBpts.ToString(CultureInfo.InvariantCulture),
+                "step " + step.ToString(CultureInfo.InvariantCulture),
+                "limit " + limit.ToString(CultureInfo.InvariantCulture)
             };
 
 
             foreach (var point in points)
             {
                 // Each point is written as "x y z 100" after six header lines of name/value pairs.
-                // The number formats follow the current culture, because ToString and Format are
-                // called without a culture.
-                lines.Add(string.Format("{0} {1} {2} 100", point.X, point.Y, point.Z));
+                // Numbers are read and written in the invariant culture, with a '.' decimal point,
+                // whatever the PC's regional settings.
+                lines.Add(string.Format(CultureInfo.InvariantCulture, "{0} {1} {2} 100", point.X, point.Y, point.Z));
             }
             File.WriteAllLines(smoothingInputFile, lines);
 
@@ -802,9 +802,14 @@ namespace ConfiguratorUI
                 // on to the polling loop below whether or not the process has finished.
                 p.WaitForExit(300000);
             }
-            catch
+            catch (Exception ex)
             {
                 check = false;
+                // A program that cannot be started is reported at once, not as a timeout.
+                MetaData.Add("Smoothing failed to start");
+                MetaData.Add(ex.Message);
+                stopwatch.Stop();
+                return "invalid";
             }
 
             //Time out after 6 minutes
@@ -852,6 +857,8 @@ namespace ConfiguratorUI
         /// </summary>
         private async Task Check3rdPartyFirewall()
         {
+            // Each run checks afresh, so a firewall removed since the last run is not reported.
+            firewallDetected = false;
             using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(@"root\SecurityCenter2", "SELECT * FROM FirewallProduct"))
             {
                 foreach (ManagementObject instance in searcher.Get())
@@ -952,7 +959,7 @@ namespace ConfiguratorUI
 
 
             }
-            catch (ManagementException e) 
+            catch (Exception e) 
             {
                 specStatus = false;
             }
@@ -960,67 +967,76 @@ namespace ConfiguratorUI
 
             //Test the read and write speed from the drive after file generation
 
-            string filePath = "testfile.bin";
-            // The test file is 100 MiB (104857600 bytes), written and read in 1 MiB (1048576-byte)
-            // blocks, so exactly 100 blocks. The size must stay a multiple of the buffer size, or
-            // the write loop will write past fileSizeBytes.
-            long fileSizeBytes = 104857600;
-            int bufferSize = 1048576;
-            
-            // The file is first filled with random bytes. The timed pass below then overwrites it
-            // in place with zero buffers, so it measures rewriting an existing file.
-            GenerateTestFile(filePath, fileSizeBytes);
-
-            // Measure write speed
-            Stopwatch stopwatch = new Stopwatch();
-            
-            stopwatch.Start();
-            
-            using (FileStream writeFileStream = new FileStream(filePath, FileMode.Open, FileAccess.Write))
+            // A drive that cannot be written or read leaves its speed at 0, so the drive row
+            // fails, and the specs after it are still read.
+            try
             {
-                byte[] buffer = new byte[bufferSize];
-                long totalBytesWritten = 0;
+                string filePath = "testfile.bin";
+                // The test file is 100 MiB (104857600 bytes), written and read in 1 MiB (1048576-byte)
+                // blocks, so exactly 100 blocks. The size must stay a multiple of the buffer size, or
+                // the write loop will write past fileSizeBytes.
+                long fileSizeBytes = 104857600;
+                int bufferSize = 1048576;
+            
+                // The file is first filled with random bytes. The timed pass below then overwrites it
+                // in place with zero buffers, so it measures rewriting an existing file.
+                GenerateTestFile(filePath, fileSizeBytes);
 
-                while (totalBytesWritten < fileSizeBytes)
+                // Measure write speed
+                Stopwatch stopwatch = new Stopwatch();
+            
+                stopwatch.Start();
+            
+                using (FileStream writeFileStream = new FileStream(filePath, FileMode.Open, FileAccess.Write))
                 {
-                    writeFileStream.Write(buffer, 0, bufferSize);
-                    totalBytesWritten += bufferSize;
+                    byte[] buffer = new byte[bufferSize];
+                    long totalBytesWritten = 0;
+
+                    while (totalBytesWritten < fileSizeBytes)
+                    {
+                        writeFileStream.Write(buffer, 0, bufferSize);
+                        totalBytesWritten += bufferSize;
+                    }
                 }
-            }
             
-            stopwatch.Stop();
+                stopwatch.Stop();
             
-            // The speed is in MiB per second. For example, 104857600 bytes in 0.4 s gives 100 MiB
-            // / 0.4 = 250.
-            writeSpeedMBps = fileSizeBytes / stopwatch.Elapsed.TotalSeconds / (1024 * 1024);
+                // The speed is in MiB per second. For example, 104857600 bytes in 0.4 s gives 100 MiB
+                // / 0.4 = 250.
+                writeSpeedMBps = fileSizeBytes / stopwatch.Elapsed.TotalSeconds / (1024 * 1024);
 
-            stopwatch.Reset();
+                stopwatch.Reset();
 
-            // Measure read speed
-            stopwatch.Start();
+                // Measure read speed
+                stopwatch.Start();
             
-            using (FileStream readFileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
-            {
-                byte[] buffer = new byte[bufferSize];
-                long totalBytesRead = 0;
-
-                while (totalBytesRead < fileSizeBytes)
+                using (FileStream readFileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
                 {
-                    // Read returns 0 at end of file. The loop relies on the file being at least
-                    // fileSizeBytes long, which GenerateTestFile ensures.
-                    int bytesRead = readFileStream.Read(buffer, 0, bufferSize);
-                    totalBytesRead += bytesRead;
+                    byte[] buffer = new byte[bufferSize];
+                    long totalBytesRead = 0;
+
+                    while (totalBytesRead < fileSizeBytes)
+                    {
+                        // Read returns 0 at end of file. The loop relies on the file being at least
+                        // fileSizeBytes long, which GenerateTestFile ensures.
+                        int bytesRead = readFileStream.Read(buffer, 0, bufferSize);
+                        totalBytesRead += bytesRead;
+                    }
                 }
-            }
             
-            stopwatch.Stop();
+                stopwatch.Stop();
             
-            readSpeedMBps = fileSizeBytes / stopwatch.Elapsed.TotalSeconds / (1024 * 1024);
+                readSpeedMBps = fileSizeBytes / stopwatch.Elapsed.TotalSeconds / (1024 * 1024);
          
-            Console.WriteLine($"Write Speed: {writeSpeedMBps:F2} MB/s");
-            Console.WriteLine($"Read Speed: {readSpeedMBps:F2} MB/s");
+                Console.WriteLine($"Write Speed: {writeSpeedMBps:F2} MB/s");
+                Console.WriteLine($"Read Speed: {readSpeedMBps:F2} MB/s");
             
-            File.Delete(filePath);
+                File.Delete(filePath);
+            }
+            catch (Exception ex)
+            {
+                specStatus = false;
+            }
           
             //Checks the amount of ram, it must be atleast 4GB, starts issuing recommendations at 8GB
             try
@@ -1229,15 +1245,17 @@ namespace ConfiguratorUI
         {
             try
             {
-                ManagementObjectSearcher configSearcher = new ManagementObjectSearcher(
-                    $"SELECT * FROM Win32_NetworkAdapterConfiguration WHERE Index = {deviceID}");
-
-                foreach (ManagementObject config in configSearcher.Get())
+                using (ManagementObjectSearcher configSearcher = new ManagementObjectSearcher(
+                    $"SELECT * FROM Win32_NetworkAdapterConfiguration WHERE Index = {deviceID}"))
+                using (ManagementObjectCollection configs = configSearcher.Get())
                 {
-                    string[] ipAddresses = (string[])config["IPAddress"];
-                    if (ipAddresses != null && ipAddresses.Length > 0)
+                    foreach (ManagementObject config in configs)
                     {
-                        return ipAddresses[0];
+                        string[] ipAddresses = (string[])config["IPAddress"];
+                        if (ipAddresses != null && ipAddresses.Length > 0)
+                        {
+                            return ipAddresses[0];
+                        }
                     }
                 }
             }
@@ -2125,15 +2143,17 @@ namespace ConfiguratorUI
                         NotepadMessage.Text = AllMessage.Text = "Error: We detected an installation of Notepad++ on your device, but were unable to install the NCnetic G&M code editor plugin. Instructions to manually install the plugin can be found here: ";
 
                         // The links are single fields added again on each failure. Text is cleared
-                        // after Proceed, which removes them from view. RequestNavigate gains an
-                        // extra handler each time.
+                        // after Proceed, which removes them from view. The handler is removed
+                        // before it is added, so each link keeps exactly one.
                         pluginLinkAll.TextDecorations = TextDecorations.Underline;
                         pluginLinkAll.NavigateUri = new Uri("https://ncnetic.com/notepad-gcode-plugin");
+                        pluginLinkAll.RequestNavigate -= Hyperlink_RequestNavigate;
                         pluginLinkAll.RequestNavigate += Hyperlink_RequestNavigate;
                         AllMessage.Inlines.Add(pluginLinkAll);
 
                         pluginLinkNotepad.TextDecorations = TextDecorations.Underline;
                         pluginLinkNotepad.NavigateUri = new Uri("https://ncnetic.com/notepad-gcode-plugin");
+                        pluginLinkNotepad.RequestNavigate -= Hyperlink_RequestNavigate;
                         pluginLinkNotepad.RequestNavigate += Hyperlink_RequestNavigate;
                         NotepadMessage.Inlines.Add(pluginLinkNotepad);
 
@@ -2564,11 +2584,12 @@ namespace ConfiguratorUI
         private async void ProceedErrorButton_Click(object sender, RoutedEventArgs e)
         {
 
-            // The old source is completed before the new one is stored, so the waiting step
-            // resumes. Any later wait then blocks on the fresh instance. Swapping these two lines
-            // would complete a source nobody waits on.
+            // The old source is completed before the new one is stored. Its continuations run
+            // asynchronously, so the waiting step resumes only after the fresh instance is stored,
+            // and any later wait blocks on it. Swapping these two lines would complete a source
+            // nobody waits on.
             buttonClickedTaskCompletionSource.SetResult(true);
-            buttonClickedTaskCompletionSource = new TaskCompletionSource<bool>();
+            buttonClickedTaskCompletionSource = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
 
             Dispatcher.Invoke(() =>
             {
@@ -2587,7 +2608,7 @@ namespace ConfiguratorUI
             // This shares the single completion source with the error button. A Proceed click here
             // can also release a pending DisplayError wait.
             buttonClickedTaskCompletionSource.SetResult(true);
-            buttonClickedTaskCompletionSource = new TaskCompletionSource<bool>();
+            buttonClickedTaskCompletionSource = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
 
 
         }
@@ -2597,7 +2618,7 @@ namespace ConfiguratorUI
             // Skip and Cancel both complete with false and mark the spec run as failed. They also
             // show the red X on the adapter row, whichever wait was pending.
             buttonClickedTaskCompletionSource.SetResult(false);
-            buttonClickedTaskCompletionSource = new TaskCompletionSource<bool>();
+            buttonClickedTaskCompletionSource = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
             specStatus = false;
             Dispatcher.Invoke(() =>
             {
@@ -2612,7 +2633,7 @@ namespace ConfiguratorUI
         private async void CancelNICMainButton_Click(object sender, RoutedEventArgs e)
         {
             buttonClickedTaskCompletionSource.SetResult(false);
-            buttonClickedTaskCompletionSource = new TaskCompletionSource<bool>();
+            buttonClickedTaskCompletionSource = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
             ProceedNICMainButton.Visibility = Visibility.Collapsed;
             CancelNICMainButton.Visibility = Visibility.Collapsed;
             SkipNICMainButton.Visibility = Visibility.Collapsed;

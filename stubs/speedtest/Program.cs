@@ -3,6 +3,7 @@
 // z to output.txt in the working directory.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -21,15 +22,15 @@ namespace speedtest
 
             foreach (string line in File.ReadAllLines(inputFile).Skip(HeaderLines))
             {
-                // Each point is "x y z feed", written in the caller's culture.
+                // Each point is "x y z feed", written with a '.' decimal point.
                 string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 
                 if (words.Length >= 3)
                 {
-                    double x = double.Parse(words[0]);
-                    double y = double.Parse(words[1]);
-                    double z = double.Parse(words[2]);
-                    output.Add(x + " " + y + " " + z);
+                    double x = double.Parse(words[0], CultureInfo.InvariantCulture);
+                    double y = double.Parse(words[1], CultureInfo.InvariantCulture);
+                    double z = double.Parse(words[2], CultureInfo.InvariantCulture);
+                    output.Add(string.Format(CultureInfo.InvariantCulture, "{0} {1} {2}", x, y, z));
                 }
             }
 
