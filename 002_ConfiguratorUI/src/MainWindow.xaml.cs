@@ -1470,6 +1470,7 @@ namespace ConfiguratorUI
 
             else
             {
+                specStatus = false;
                 Dispatcher.Invoke(() =>
                 {
                     SpecsRedX5.Visibility = Visibility.Visible;
