@@ -70,7 +70,7 @@ namespace KeyboardJogPanel {
         //App can close when this software closes
         private string processName;
         //Access to parameters for offsets to CNC software
-        private CNCPipe skin;
+        private CNCPipe cncPipe;
         //So we can access this window instance in the print dialog method
         internal static MainWindow mainWindow;
 
@@ -83,7 +83,7 @@ namespace KeyboardJogPanel {
         public MainWindow() {
             InitializeComponent();
 
-            skin = new CNCPipe();
+            cncPipe = new CNCPipe();
 
             FindSoftwareVersion();
             CheckForCncSoftwareActive(this, new EventArgs());
@@ -109,9 +109,9 @@ namespace KeyboardJogPanel {
 
         public void SetLocationAboveCncSoftware() {
             int x, y;
-            skin.state.GetScreenPosition(out x, out y);
+            cncPipe.state.GetScreenPosition(out x, out y);
             int width, height;
-            skin.state.GetScreenSize(out width, out height);
+            cncPipe.state.GetScreenSize(out width, out height);
 
             // Centers this window on the control's window. For example, with y=0, height=1080 and
             // Height=860: Top = 540 - 430 = 110. height/2 is integer division, so 1081 also gives
@@ -278,24 +278,18 @@ namespace KeyboardJogPanel {
         private void AddButtons() {
             // Note: The value assigned to keyboard shortcut is just display to the user. Setting the value does not change what shortcut triggers the intended/desired function
 
-            foreach ((string bmp, string kbl, bool isLED, int gridCol, int gridRow) in buttons) {
-                string buttonName = bmp;
-                string keyboardShortcut = kbl;
-                bool hasLed = isLED;
-                int column = gridCol;
-                int row = gridRow;
-
+            foreach ((string buttonName, string keyboardShortcut, bool hasLed, int column, int row) in buttons) {
                 VcpButton button = new VcpButton();
                 // A relative path, resolved against the same working directory that
                 // FindSoftwareVersion inspected.
-                string xmlFilePath = @"resources\vcp\Buttons\" + buttonName + @"\" + buttonName + ".svg";
+                string svgFilePath = @"resources\vcp\Buttons\" + buttonName + @"\" + buttonName + ".svg";
 
                 Image image = null;
 
                 // A missing or unreadable SVG leaves the button without an image, but it still
                 // shows its label and LED.
                 try {
-                    using (StreamReader reader = new StreamReader(xmlFilePath)) {
+                    using (StreamReader reader = new StreamReader(svgFilePath)) {
                         image = new Image {
                             Source = SvgReader.Load(reader.BaseStream),
                         };
@@ -341,7 +335,7 @@ namespace KeyboardJogPanel {
             double vcpEnabled;
             // The skin files are read only when parameter 219 is above zero. Otherwise the
             // aux1..aux9 defaults stay in place.
-            skin.parameter.GetMachineParameterValue(219, out vcpEnabled);
+            cncPipe.parameter.GetMachineParameterValue(219, out vcpEnabled);
 
             if (vcpEnabled > 0) {
                 XmlDocument doc = new XmlDocument();
@@ -438,7 +432,7 @@ namespace KeyboardJogPanel {
                     buttons.Add(("c_negative", "Ctrl Pg Dn", false, 4, 7));
 
                     double plane;
-                    skin.parameter.GetMachineParameterValue<double>(1, out plane);
+                    cncPipe.parameter.GetMachineParameterValue<double>(1, out plane);
 
                     // The cast truncates, so 12.0 becomes 12 and any fractional part is dropped.
                     int planeValue = (int)plane;
