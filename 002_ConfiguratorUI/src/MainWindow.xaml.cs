@@ -141,7 +141,6 @@ namespace ConfiguratorUI
             AdapterListView.ItemsSource = Adapters;
             DataContext = this;
             Header.Content += ExtractVersion();
-            Assembly thisAssembly = Assembly.GetExecutingAssembly();
             var streamLogo = thisAssembly.GetManifestResourceStream("ConfiguratorUI.attachments.Windows_11_logo.svg");
             winLogo.Source = SvgReader.Load(streamLogo);
             var streamHover = thisAssembly.GetManifestResourceStream("ConfiguratorUI.attachments.Windows_11_logo on hover.svg");
@@ -369,7 +368,7 @@ namespace ConfiguratorUI
 
         private void rerunConfig(object sender, RoutedEventArgs e)
         {
-            var yesNo = new RerunConfigWindow(((MainWindow)this));
+            var yesNo = new RerunConfigWindow(this);
             yesNo.Owner = this;
             if (yesNo.ShowDialog() == true)
             {
@@ -420,7 +419,7 @@ namespace ConfiguratorUI
 
         private void rerunSpecs(object sender, RoutedEventArgs e)
         {
-            var yesNo = new RerunSpecsWindow(((MainWindow)this));
+            var yesNo = new RerunSpecsWindow(this);
             yesNo.Owner = this;
             if (yesNo.ShowDialog() == true)
             {
@@ -457,7 +456,7 @@ namespace ConfiguratorUI
 
         private void rerunNotepad(object sender, RoutedEventArgs e)
         {
-            var yesNo = new RerunNotepadWindow(((MainWindow)this));
+            var yesNo = new RerunNotepadWindow(this);
             yesNo.Owner = this;
             if (yesNo.ShowDialog() == true)
             {
@@ -509,7 +508,7 @@ namespace ConfiguratorUI
 
         private void rerunAll(object sender, RoutedEventArgs e)
         {
-            var yesNo = new RerunAllWindow(((MainWindow)this));
+            var yesNo = new RerunAllWindow(this);
             yesNo.Owner = this;
             if (yesNo.ShowDialog() == true)
             {
@@ -635,7 +634,7 @@ namespace ConfiguratorUI
         /// </summary>
         public void Window_Closing(object sender, CancelEventArgs e)
         {
-            var yesNo = new ExitWindow(((MainWindow)this));
+            var yesNo = new ExitWindow(this);
             yesNo.Owner = this;
             if (yesNo.ShowDialog() == true)
             {
@@ -649,7 +648,7 @@ namespace ConfiguratorUI
 
         private void Greeting(object sender, RoutedEventArgs e)
         {
-            GreetingWindow greetingWindow = new GreetingWindow((MainWindow)this);
+            GreetingWindow greetingWindow = new GreetingWindow(this);
             greetingWindow.Owner = this;
             greetingWindow.ShowDialog();
         }
