@@ -803,7 +803,6 @@ namespace ConfiguratorUI
             }
             catch (Exception ex)
             {
-                check = false;
                 // A program that cannot be started is reported at once, not as a timeout.
                 MetaData.Add("Smoothing failed to start");
                 MetaData.Add(ex.Message);
